@@ -284,7 +284,7 @@ namespace XLRViewer.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Variables.
+        ///   Looks up a localized string similar to Other.
         /// </summary>
         internal static string IDS_OTHER {
             get {
