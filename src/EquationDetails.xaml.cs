@@ -308,7 +308,7 @@ namespace XLRViewer
 
         public override ValidationResult Validate(object value,System.Globalization.CultureInfo cultureInfo)
         {
-            if (_params.Field == "Residual" || _params.Field == "Shadow Price" || _params.Field == "Inslack"
+            if (_params.Field == "Residual" || _params.Field == "Shadow Price" || _params.Field == "InfSlack"
                 || _params.Field == "Scale" || _params.Field == "Infeasibility" || _params.Field == "Value")
             {
                 double result;

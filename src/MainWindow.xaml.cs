@@ -128,12 +128,8 @@ namespace XLRViewer {
             if (args.Length > 1) {
                 // args[0] is the executable path. The name is kept even when the file does not
                 // exist, which disables Open and enables Close and the export commands.
-                strXLRInputFile = args[1];
-
-                // Check if file exists, then read it
-                if (File.Exists(strXLRInputFile)) {
-                    OpenXLRFile(strXLRInputFile);
-                }
+                // Made absolute before DoWork changes the current folder.
+                strXLRInputFile = Path.GetFullPath(args[1]);
 
                 if (args.Length > 2) {
                     string numDiag = args[2];
@@ -153,6 +149,12 @@ namespace XLRViewer {
                         // lower-cased, e.g. "XLSX" becomes "xlsx".
                         strExcelFileExtDefault = args[3].ToLower();
                     }
+                }
+
+                // Check if file exists, then read it
+                // This comes after the arguments, so the load reads the count given.
+                if (File.Exists(strXLRInputFile)) {
+                    OpenXLRFile(strXLRInputFile);
                 }
             }
         }
@@ -855,11 +857,11 @@ namespace XLRViewer {
 
         private void CommandCanExecute(object sender, CanExecuteRoutedEventArgs e) {
             if (e.Command.Equals(ApplicationCommands.Open)) {
-                // Open is available only while no report file name is set. Close, Exit and both
-                // exports are available only while one is set.
+                // Open is available only while no report file name is set. Close and both
+                // exports are available only while one is set; Exit always is.
                 e.CanExecute = string.IsNullOrEmpty(strXLRInputFile);
             }
-            else if (e.Command.Equals(ApplicationCommands.Close) || e.Command.Equals(Command.ExitCommand) || e.Command.Equals(Command.ExportReportCommand) || e.Command.Equals(Command.GenerateTextReportCommand)) {
+            else if (e.Command.Equals(ApplicationCommands.Close) || e.Command.Equals(Command.ExportReportCommand) || e.Command.Equals(Command.GenerateTextReportCommand)) {
                 e.CanExecute = !string.IsNullOrEmpty(strXLRInputFile);
             }
             else if (e.Command.Equals(ApplicationCommands.Print)) {
@@ -880,6 +882,7 @@ namespace XLRViewer {
                 // Cleanup comes first so the refresh below rebinds the lists and tabs to the
                 // emptied data. Clearing the file name afterwards re-enables Open.
                 App.XLRServiceObject.Cleanup();
+                this.AOModelDetails.Refresh();
 
                 // Refresh all the data source
                 foreach (AtExpander exp in ExpanderList.Children) {

@@ -107,16 +107,11 @@ namespace XLRViewer
         {
             bool hasItemChecked = false;
             // This runs after the toggle has reached the view model through the two-way IsChecked
-            // binding. OK stays enabled only while some group or leaf is checked, and a checked
-            // group counts on its own.
+            // binding. OK stays enabled only while some leaf is checked, since only leaves are
+            // collected.
             OKButton.IsEnabled = true;
             foreach (var item in rsModel.Items)
             {
-                if (item.IsChecked)
-                {
-                    hasItemChecked = true;
-                    break;
-                }
                 if (item.Items != null)
                 {
                     foreach (var subItem in item.Items)

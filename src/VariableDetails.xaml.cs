@@ -251,15 +251,14 @@ namespace XLRViewer
                             return variable.IterationShadowPrice.CompareTo(rhsValue) > 0;
                         else
                             return variable.IterationShadowPrice.Equals(rhsValue);
-                    // Step Bound, Status and Type compare display strings with culture-sensitive
-                    // CompareTo, so < and > follow text order, not numeric order.
                     case "Step Bound":
                         if (sign == "<")
-                            return variable.IterationStepBoundString.CompareTo(rhs) < 0;
+                            return variable.IterationStepBound.CompareTo(rhsValue) < 0;
                         else if (sign == ">")
-                            return variable.IterationStepBoundString.CompareTo(rhs) > 0;
+                            return variable.IterationStepBound.CompareTo(rhsValue) > 0;
                         else
-                            return variable.IterationStepBoundString.Equals(rhs);
+                            return variable.IterationStepBound.Equals(rhsValue);
+                    // Status and Type compare display strings with culture-sensitive CompareTo.
                     case "Status":
                         if (sign == "<")
                             return variable.StatusString.CompareTo(rhs) < 0;
