@@ -226,8 +226,8 @@ namespace XLRViewer
 
             if (field == "Infeasibility")
             {
-                // Parsing uses the current culture; text that does not parse leaves rhsValue at 0,
-                // so rows are compared against zero.
+                // Parsing uses the current culture; text that does not parse fails the rule on
+                // txtRhs, so Go stops above.
                 Double.TryParse(rhs, out rhsValue);
             }
 

@@ -236,8 +236,8 @@ namespace XLRViewer
 
             double rhsValue = 0;
 
-            // Only the numeric fields parse the text, using the current culture; failure leaves
-            // rhsValue at 0. Name and Form use the raw text.
+            // Only the numeric fields parse the text, using the current culture; text that is not
+            // a number fails the rule on txtRhs. Name and Form use the raw text.
             if (field == "Value" || field == "Shadow Price")
             {
                 Double.TryParse(rhs, out rhsValue);

@@ -232,7 +232,7 @@ namespace XLRViewer
             double rhsValue = 0;
             if (sel == "Value" || sel == "Shadow Price")
             {
-                // When parsing fails, rhsValue becomes 0, so unparsable text filters against 0.
+                // Text that is not a number fails the rule on txtRhs, so Go stops above.
                 // Parsing uses the current culture.
                 double.TryParse(rhs, out rhsValue);
             }

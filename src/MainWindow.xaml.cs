@@ -385,6 +385,8 @@ namespace XLRViewer {
             if ((tabItem != null) && (region != null)) {
 
                 tabItem.Content = region;
+                // The closable style's x button removes the tab.
+                tabItem.Style = (Style)FindResource("ClosableTabItem");
                 this.PimsAOTabCtrl.Items.Add(tabItem);
                 this.PimsAOTabCtrl.SelectedItem = tabItem;
 
@@ -852,7 +854,18 @@ namespace XLRViewer {
 
         #region Window Frame Command Binding
 
+        /// <summary>
+        /// Prints the selected tab's diagnostics list when it holds one, else the tab's content.
+        /// </summary>
         private void PrintListView() {
+            TabItem tabItem = PimsAOTabCtrl.SelectedItem as TabItem;
+            DiagnosticsControl diagnostics = tabItem.Content as DiagnosticsControl;
+            Visual visual = (diagnostics != null && diagnostics.ListView != null) ? diagnostics.ListView : (Visual)tabItem.Content;
+
+            PrintDialog printDialog = new PrintDialog();
+            if (printDialog.ShowDialog() == true) {
+                printDialog.PrintVisual(visual, tabItem.Header.ToString());
+            }
         }
 
         private void CommandCanExecute(object sender, CanExecuteRoutedEventArgs e) {

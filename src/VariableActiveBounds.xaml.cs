@@ -210,7 +210,7 @@ namespace XLRViewer
 			double rhsValue = 0;
 			if (field == "Value" || field == "Active Bound" || field == "Shadow Price")
 			{
-				// On parse failure TryParse leaves rhsValue at 0, so "abc" filters against 0.
+				// Text that is not a number fails the rule on txtRhs, so Go stops above.
 				// Parsing follows the current culture.
 				double.TryParse(rhs, out rhsValue);
 			}
