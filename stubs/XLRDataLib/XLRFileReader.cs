@@ -76,7 +76,12 @@ namespace XLRDataLib
                 case "MODEL": Fields(f, 2); ModelName = f[1]; break;
                 case "CASE": Fields(f, 2); CaseNumber = f[1]; break;
                 case "CASENAME": Fields(f, 2); CaseName = f[1]; break;
-                case "RUNDATE": Fields(f, 2); RunDateTime = f[1]; break;
+                case "RUNDATE":
+                    Fields(f, 2);
+                    if (!f[1].EndsWith("."))
+                        throw new FormatException("the run date must end in '.'");
+                    RunDateTime = f[1];
+                    break;
                 case "STATUS": Fields(f, 2); SolutionStatus = f[1]; break;
                 case "ITERATION":
                     Fields(f, 10);
