@@ -114,8 +114,10 @@ namespace XLRViewer {
 
                 // Setting index 0 below raises ListView_SelectionChanged, which creates the
                 // Variables tab at startup before any file is loaded. This needs lvVariableTypes,
-                // so it must stay after the lookups above.
+                // so it must stay after the lookups above. The expander content is laid out
+                // first: until it is, the list has no visual parent and no expander is found.
                 exp.IsExpanded = true;
+                exp.UpdateLayout();
 
                 // Set the selected index to 0
                 lvVariableTypes.SelectedIndex = 0;
