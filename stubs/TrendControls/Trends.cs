@@ -228,8 +228,10 @@ namespace AspenTech.Visualisation.Controls.Trend
 
         void OnTrendsSelectionChanged(object sender, EventArgs e)
         {
+            // Read first: UnselectAll hands the emptied list selection back to the trends.
+            IEnumerable wanted = trends.SelectedTrends;
             UnselectAll();
-            foreach (object trend in trends.SelectedTrends)
+            foreach (object trend in wanted)
                 SelectedItems.Add(trend);
         }
 
