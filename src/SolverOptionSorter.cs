@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.ComponentModel;
+using System.Globalization;
 using XLRDataLib;
 
 namespace XLRViewer
@@ -54,11 +55,11 @@ namespace XLRViewer
                         sx = lx.Value;
                         sy = ly.Value;
 
-                        // Values are text, so numeric ones are compared as numbers using the
-                        // current culture: "10" then sorts after "9", though it comes first as
-                        // text.
-                        bool xParsed = double.TryParse(sx, out double dx);
-                        bool yParsed = double.TryParse(sy, out double dy);
+                        // Values are text, so numeric ones are compared as numbers, read with a
+                        // point as the decimal separator: "10" then sorts after "9", though it
+                        // comes first as text.
+                        bool xParsed = double.TryParse(sx, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double dx);
+                        bool yParsed = double.TryParse(sy, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double dy);
 
                         if (SortDirection == ListSortDirection.Ascending)
                         {

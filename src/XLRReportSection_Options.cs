@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 using XLRDataLib;
 using Aspentech.SupplyChain.PIMS.PimsModelData;
@@ -39,8 +40,8 @@ namespace XLRViewer
 
 				double optVal;
 				// Values that do not parse as numbers become NaN, so the branch below writes the
-				// raw text instead.
-				try { optVal = Double.Parse(option.Value); }
+				// raw text instead. Option values use a point as the decimal separator.
+				try { optVal = Double.Parse(option.Value, CultureInfo.InvariantCulture); }
 				catch { optVal = Double.NaN; }
 
 				// Numeric values are written as numbers so the sheet can format and sort them;

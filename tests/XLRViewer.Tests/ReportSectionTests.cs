@@ -70,13 +70,15 @@ namespace XLRViewer.Tests
         [Fact]
         public void OptionsSectionStoresNumericValuesAsNumbersAndOthersAsText()
         {
-            ISheet sheet = WriteAndReadBack(new XLRReportSection_Options(Resources.LP_Options, service.LpOptions));
+            // The values are read with a point as the decimal separator whatever the culture.
+            ISheet sheet = TestData.InCommaCulture(() => WriteAndReadBack(new XLRReportSection_Options(Resources.LP_Options, service.LpOptions)));
 
             Assert.Equal("Linear Program", sheet.SheetName);
             Assert.Equal(new object[] { "Name", "Value" }, Row(sheet, 0));
             Assert.Equal(new object[] { "FEASTOL", 1e-6 }, Row(sheet, 1));
             Assert.Equal(new object[] { "ALGORITHM", "dual simplex" }, Row(sheet, 2));
             Assert.Equal(new object[] { "MAXITER", 500.0 }, Row(sheet, 3));
+            Assert.Equal(new object[] { "STEPLIMIT", 50.5 }, Row(sheet, 4));
         }
     }
 }

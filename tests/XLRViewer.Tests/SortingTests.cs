@@ -32,10 +32,11 @@ namespace XLRViewer.Tests
         public void OptionSorterPutsNumbersBeforeTextAscendingAndReversesDescending()
         {
             SolverOptionSorter sorter = new SolverOptionSorter { SortColumn = "Value", SortDirection = ListSortDirection.Ascending };
-            Assert.Equal(new[] { "FEASTOL", "MAXITER", "ALGORITHM" }, Sorted(service.LpOptions, sorter, o => o.Name));
+            Assert.Equal(new[] { "FEASTOL", "STEPLIMIT", "MAXITER", "ALGORITHM" }, Sorted(service.LpOptions, sorter, o => o.Name));
 
+            // A comma-decimal culture reads the point-decimal values alike.
             sorter.SortDirection = ListSortDirection.Descending;
-            Assert.Equal(new[] { "ALGORITHM", "MAXITER", "FEASTOL" }, Sorted(service.LpOptions, sorter, o => o.Name));
+            Assert.Equal(new[] { "ALGORITHM", "MAXITER", "STEPLIMIT", "FEASTOL" }, TestData.InCommaCulture(() => Sorted(service.LpOptions, sorter, o => o.Name)));
         }
 
         [Fact]

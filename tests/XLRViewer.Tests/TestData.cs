@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using Xunit;
 using XLRDataLib;
@@ -21,6 +22,17 @@ namespace XLRViewer.Tests
             Assert.True(result == 0, err);
             XLRDataService.CurrentIteration = service.XLRIterations.Length - 1;
             return service;
+        }
+
+        /// <summary>
+        /// Runs the call with a culture whose decimal separator is a comma.
+        /// </summary>
+        public static T InCommaCulture<T>(Func<T> call)
+        {
+            CultureInfo saved = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try { return call(); }
+            finally { CultureInfo.CurrentCulture = saved; }
         }
     }
 }
