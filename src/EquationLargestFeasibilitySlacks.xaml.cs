@@ -134,8 +134,9 @@ namespace XLRViewer
         private void RefreshListView()
         {
             // Reads the list for the current iteration, so CurrentIteration must be set before
-            // this runs.
-            this.XLREquations = App.XLRServiceObject.XLRLargestFeasibilitySlackEquations;
+            // this runs. Without a service the list keeps its rows.
+            if (App.XLRServiceObject != null)
+                this.XLREquations = App.XLRServiceObject.XLRLargestFeasibilitySlackEquations;
             listView.Items.Refresh();
         }
 

@@ -129,7 +129,8 @@ namespace XLRViewer
         private void RefreshListView()
         {
             XLREquation[] data = null;
-            data = App.XLRServiceObject.XLRLargestShadowPriceEquations;
+            if (App.XLRServiceObject != null)
+                data = App.XLRServiceObject.XLRLargestShadowPriceEquations;
 
             this.XLREquations = data;
             // This re-applies the active filter and sort to the newly assigned data.

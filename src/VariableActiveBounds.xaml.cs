@@ -132,7 +132,8 @@ namespace XLRViewer
 		#region Private Methods
 		void RefreshListView()
         {
-            XLRVariables = App.XLRServiceObject.XLRActiveBoundVariables;
+            if (null != App.XLRServiceObject)
+                XLRVariables = App.XLRServiceObject.XLRActiveBoundVariables;
             // Reapplies any active filter and sort to the new rows.
             listView.Items.Refresh();
         }

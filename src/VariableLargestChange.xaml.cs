@@ -97,8 +97,10 @@ namespace XLRViewer
         private void RefreshListView()
         {
             // The list is reloaded from the service each time. Items.Refresh still runs because
-            // assigning the same array instance again does not regenerate rows.
-            this.XLRVariables = App.XLRServiceObject.XLRLargestDeltaVariables;
+            // assigning the same array instance again does not regenerate rows. Without a service
+            // the list keeps its rows.
+            if (App.XLRServiceObject != null)
+                this.XLRVariables = App.XLRServiceObject.XLRLargestDeltaVariables;
             listView.Items.Refresh();
         }
 
