@@ -41,7 +41,8 @@ namespace XLRViewer
 			ListView s = sender as ListView;
 			if (s == null)
 				return;
-			if (headerClicked != null)
+			// The padding header right of the last column has no column to sort.
+			if (headerClicked != null && headerClicked.Role != GridViewColumnHeaderRole.Padding)
 			{
 				// A different column always starts ascending; clicking the same column again flips
 				// the direction.
