@@ -31,22 +31,30 @@ namespace XLRViewer
         {
             if (!isRunning())
             {
-                manalDoc = new Document();
-                // The document setup below runs between turning FromAutomationClient on and
-                // turning it off again.
-                manalDoc.FromAutomationClient = true;
-                manalDoc.PIMS = true;
-                manalDoc.OpenDocument(xlpFilename);
-                manalDoc.SetUserCtrl(true);
-                manalDoc.strDaoDatabase = string.Empty;
-                manalDoc.strPrimalColTable = string.Empty;
-                manalDoc.strPrimalRowTable = string.Empty;
-                manalDoc.strRunIdTable = string.Empty;
-                manalDoc.RowDisplay = true;
+                try
+                {
+                    manalDoc = new Document();
+                    // The document setup below runs between turning FromAutomationClient on and
+                    // turning it off again.
+                    manalDoc.FromAutomationClient = true;
+                    manalDoc.PIMS = true;
+                    manalDoc.OpenDocument(xlpFilename);
+                    manalDoc.SetUserCtrl(true);
+                    manalDoc.strDaoDatabase = string.Empty;
+                    manalDoc.strPrimalColTable = string.Empty;
+                    manalDoc.strPrimalRowTable = string.Empty;
+                    manalDoc.strRunIdTable = string.Empty;
+                    manalDoc.RowDisplay = true;
 
 
-                manalDoc.FromAutomationClient = false;
-
+                    manalDoc.FromAutomationClient = false;
+                }
+                catch
+                {
+                    // A document whose setup failed is not kept, so the next call starts over.
+                    manalDoc = null;
+                    return false;
+                }
             }
             return true;
         }
