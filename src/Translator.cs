@@ -81,9 +81,8 @@ namespace XLRViewer {
 
         public string Format(System.DateTime dateTime)
         {
-            // This uses the current thread culture, not cultureInfo, which FormatDateTime below
-            // uses.
-            return dateTime.ToString("G");
+            // Formatted in cultureInfo, like every other value here.
+            return dateTime.ToString("G", this.cultureInfo);
         }
 
         public string FormatMass(double mass) {

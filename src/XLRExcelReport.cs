@@ -212,13 +212,17 @@ namespace XLRViewer
                 // Write out each section.
                 WriteReportSections();
                 // Save comes before Close. An exception anywhere in this block shows its message
-                // and skips both.
+                // and skips the save; the workbook is closed in any case.
                 wb.Save(reportName);
-                wb.Close();
             }
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+            }
+            finally
+            {
+                if (wb != null)
+                    wb.Close();
             }
         }
 
