@@ -22,13 +22,13 @@ namespace XLRViewer
         private EquationsControl parent;
         private static readonly string[] fields = { "Name", "Residual", "Shadow Price", "InfSlack", "Scale", "Form" };
         private static readonly string[] signs =  { ">", "<", "="};
-        private static readonly string[] signs2 = { "Contains", ">", "<", "=" };
+        private static readonly string[] nameSigns = { "Contains", ">", "<", "=" };
         public string[] Fields { get { return fields; } }
         /// <summary>
         /// Contains is only offered while the Name field is selected. Nothing signals a change, so
         /// cboSign must be refilled by hand.
         /// </summary>
-        public string[] Signs { get { return bFilterByName == true ? signs2 : signs; } }
+        public string[] Signs { get { return bFilterByName == true ? nameSigns : signs; } }
 
         private bool bFilterByName;
         public EquationDetails()
@@ -227,17 +227,17 @@ namespace XLRViewer
             if (link != null)
             {
                 // NavigateUri carries the equation name bound in the cell template.
-                var matvariable = link.NavigateUri.ToString();
+                var equationName = link.NavigateUri.ToString();
                 foreach (XLREquation eqn in lvEquations.Items)
                 {
-                    if (eqn.EquationName == matvariable)
+                    if (eqn.EquationName == equationName)
                     {
                         lvEquations.SelectedItem = eqn;
                         break;
                     }
                 }
                 // The dialog opens even if no visible row matched the name.
-                App.MatAnalyzer.ShowDialog(matvariable, true);
+                App.MatAnalyzer.ShowDialog(equationName, true);
             }
         }
         private void OnClickHyperLinkTrend(object sender, RequestNavigateEventArgs e)
@@ -245,10 +245,10 @@ namespace XLRViewer
             var link = e.Source as Hyperlink;
             if (link != null)
             {
-                var matvariable = link.NavigateUri.ToString();
+                var equationName = link.NavigateUri.ToString();
                 foreach (XLREquation eqn in lvEquations.Items)
                 {
-                    if (eqn.EquationName == matvariable)
+                    if (eqn.EquationName == equationName)
                     {
                         lvEquations.SelectedItem = eqn;
                         // The ancestor lookup is cached after it first succeeds. With no
@@ -281,9 +281,9 @@ namespace XLRViewer
 
         private void CanCopyListViewContents(object sender, CanExecuteRoutedEventArgs e)
         {
-            ListView lvDataInspector = (ListView)sender;
+            ListView lv = (ListView)sender;
             // Copy stays disabled without a selection, so the clipboard never receives empty text.
-            e.CanExecute = (lvDataInspector.SelectedItems != null && lvDataInspector.SelectedItems.Count > 0);
+            e.CanExecute = (lv.SelectedItems != null && lv.SelectedItems.Count > 0);
         }
     }
 

@@ -46,7 +46,7 @@ namespace XLRViewer
         /// "Contains" only makes sense for text, so it appears only in the list used for the Name
         /// field.
         /// </summary>
-        readonly static string[] signs2 = { "Contains", ">", "<", "=" };
+        readonly static string[] nameSigns = { "Contains", ">", "<", "=" };
 
         public string[] Signs
         {
@@ -58,7 +58,7 @@ namespace XLRViewer
                 }
                 else
                 {
-                    return signs2;
+                    return nameSigns;
                 }
             }
         }

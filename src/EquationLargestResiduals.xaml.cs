@@ -38,7 +38,7 @@ namespace XLRViewer
         /// Only the Name field gets "Contains"; Form is text too but is offered just the ordered
         /// and equality tests.
         /// </summary>
-        readonly static string[] signs2 = { "Contains", ">", "<", "="};
+        readonly static string[] nameSigns = { "Contains", ">", "<", "="};
 
         public string[] Signs
         {
@@ -50,7 +50,7 @@ namespace XLRViewer
                 }
                 else
                 {
-                    return signs2;
+                    return nameSigns;
                 }
             }
         }

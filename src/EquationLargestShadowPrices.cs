@@ -32,7 +32,7 @@ namespace XLRViewer
         /// "Contains" comes first so that selecting index 0 after a field change defaults name
         /// filters to "Contains", while the other fields default to "&gt;".
         /// </summary>
-        private static readonly String[] signs2 = new String[] { "Contains", ">", "<", "=" };
+        private static readonly String[] nameSigns = new String[] { "Contains", ">", "<", "=" };
         public String[] Fields
 		{
             get
@@ -44,7 +44,7 @@ namespace XLRViewer
         {
             get
             {
-                return (bFilterByName) ? signs2 : signs;
+                return (bFilterByName) ? nameSigns : signs;
             }
         }
         public EquationLargestShadowPrices()
@@ -75,33 +75,33 @@ namespace XLRViewer
         /// </summary>
         private void AddSortBinding()
         {
-            GridView columns = this.listView.View as GridView;
+            GridView gridView = this.listView.View as GridView;
 
-            for (int i = 0; i < columns.Columns.Count; i++)
+            for (int i = 0; i < gridView.Columns.Count; i++)
             {
-                GridViewColumn ioColumn = columns.Columns[i];
+                GridViewColumn column = gridView.Columns[i];
 
-                if (ioColumn == EquationNameColumn)
+                if (column == EquationNameColumn)
                 {
-                    SortedColumnProperties.SetColumnBindingMember(ioColumn,
+                    SortedColumnProperties.SetColumnBindingMember(column,
                         new Binding("EquationName"));
                 }
 
-                else if (ioColumn == ValueColumn)
+                else if (column == ValueColumn)
                 {
-                    SortedColumnProperties.SetColumnBindingMember(ioColumn,
+                    SortedColumnProperties.SetColumnBindingMember(column,
                         new Binding("IterationResidual"));
                 }
 
-                else if (ioColumn == ShadowPriceColumn)
+                else if (column == ShadowPriceColumn)
                 {
-                    SortedColumnProperties.SetColumnBindingMember(ioColumn,
+                    SortedColumnProperties.SetColumnBindingMember(column,
                         new Binding("IterationShadowPrice"));
                 }
 
-                else if (ioColumn == FormColumn)
+                else if (column == FormColumn)
                 {
-                    SortedColumnProperties.SetColumnBindingMember(ioColumn,
+                    SortedColumnProperties.SetColumnBindingMember(column,
                         new Binding("NonLinear"));
                 }
             }

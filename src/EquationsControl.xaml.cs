@@ -14,7 +14,7 @@ namespace XLRViewer
             InitializeComponent();
         }
 
-        public EquationDetails VariableDetailsControl
+        public EquationDetails EquationDetailsControl
         {
             get { return this.EquationDetailsCtrl; }
         }

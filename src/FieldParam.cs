@@ -9,7 +9,7 @@ namespace XLRViewer
         /// Registered as "Field" with an empty-string default, so an unset Field reads as empty
         /// rather than null.
         /// </summary>
-        public static readonly DependencyProperty fieldProperty =
+        public static readonly DependencyProperty FieldProperty =
             DependencyProperty.Register(
                 "Field",
                 typeof(string),
@@ -24,11 +24,11 @@ namespace XLRViewer
         {
             get
             {
-                return (string)this.GetValue(FieldParam.fieldProperty);
+                return (string)this.GetValue(FieldParam.FieldProperty);
             }
             set
             {
-                this.SetValue(FieldParam.fieldProperty, value);
+                this.SetValue(FieldParam.FieldProperty, value);
             }
         }
     }

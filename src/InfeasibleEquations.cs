@@ -81,21 +81,21 @@ namespace XLRViewer
         /// </summary>
         private void AddSortBinding()
         {
-            GridView columns = this.lvEquations.View as GridView;
+            GridView gridView = this.lvEquations.View as GridView;
 
-            for (int i = 0; i < columns.Columns.Count; i++)
+            for (int i = 0; i < gridView.Columns.Count; i++)
             {
-                GridViewColumn ioColumn = columns.Columns[i];
+                GridViewColumn column = gridView.Columns[i];
 
-                if (ioColumn == EquationNameColumn)
+                if (column == EquationNameColumn)
                 {
-                    SortedColumnProperties.SetColumnBindingMember(ioColumn,
+                    SortedColumnProperties.SetColumnBindingMember(column,
                         new Binding("EquationName"));
                 }
 
-                else if (ioColumn == InfSlackColumn)
+                else if (column == InfSlackColumn)
                 {
-                    SortedColumnProperties.SetColumnBindingMember(ioColumn,
+                    SortedColumnProperties.SetColumnBindingMember(column,
                         new Binding("Infeasibility"));
                 }
             }
@@ -103,38 +103,38 @@ namespace XLRViewer
             // Equations and variables use separate comparers, matching the item type in each list.
             this.lvEquations.GridViewColumnComparer = new XLREquationSorter();
 
-            columns = this.lvVariables.View as GridView;
+            gridView = this.lvVariables.View as GridView;
 
-            for (int i = 0; i < columns.Columns.Count; i++)
+            for (int i = 0; i < gridView.Columns.Count; i++)
             {
-                GridViewColumn ioColumn = columns.Columns[i];
+                GridViewColumn column = gridView.Columns[i];
 
-                if (ioColumn == VariableNameColumn)
+                if (column == VariableNameColumn)
                 {
-                    SortedColumnProperties.SetColumnBindingMember(ioColumn,
+                    SortedColumnProperties.SetColumnBindingMember(column,
                         new Binding("VariableName"));
                 }
-                else if (ioColumn == LowerBoundColumn)
+                else if (column == LowerBoundColumn)
                 {
-                    SortedColumnProperties.SetColumnBindingMember(ioColumn,
+                    SortedColumnProperties.SetColumnBindingMember(column,
                         new Binding("LowerBound"));
                 }
 
-                else if (ioColumn == ValueColumn)
+                else if (column == ValueColumn)
                 {
-                    SortedColumnProperties.SetColumnBindingMember(ioColumn,
+                    SortedColumnProperties.SetColumnBindingMember(column,
                         new Binding("Value"));
                 }
 
-                else if (ioColumn == UpperBoundColumn)
+                else if (column == UpperBoundColumn)
                 {
-                    SortedColumnProperties.SetColumnBindingMember(ioColumn,
+                    SortedColumnProperties.SetColumnBindingMember(column,
                         new Binding("UpperBound"));
                 }
 
-                else if (ioColumn == ShadowPriceColumn)
+                else if (column == ShadowPriceColumn)
                 {
-                    SortedColumnProperties.SetColumnBindingMember(ioColumn,
+                    SortedColumnProperties.SetColumnBindingMember(column,
                         new Binding("ShadowPrice"));
                 }
             }

@@ -119,12 +119,12 @@ namespace XLRViewer
             if (null != link)
             {
                 var varName = link.NavigateUri.ToString();
-                foreach (XLRVariable value in lvVariables.Items)
+                foreach (XLRVariable variable in lvVariables.Items)
                 {
-                    if (value.VariableName == varName)
+                    if (variable.VariableName == varName)
                     {
-                        lvVariables.SelectedItem = value;
-                        TrendsCtrl.CreateTrend(App.XLRServiceObject.XLRIterations.Length, value);
+                        lvVariables.SelectedItem = variable;
+                        TrendsCtrl.CreateTrend(App.XLRServiceObject.XLRIterations.Length, variable);
                         return;
                     }
                 }
@@ -141,11 +141,11 @@ namespace XLRViewer
             if (null != link)
             {
                 var varName = link.NavigateUri.ToString();
-                foreach (XLRVariable value in lvVariables.Items)
+                foreach (XLRVariable variable in lvVariables.Items)
                 {
-                    if (value.VariableName == varName)
+                    if (variable.VariableName == varName)
                     {
-                        lvVariables.SelectedItem = value;
+                        lvVariables.SelectedItem = variable;
                         break;
                     }
                 }

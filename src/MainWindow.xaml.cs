@@ -37,7 +37,7 @@ namespace XLRViewer {
         private ListView lvVariableTypes;
         private ListView lvEquationTypes;
         private ListView lvDiagnostics;
-        private ListView lvInfeasbilities;
+        private ListView lvInfeasibilities;
 
         // Diagnostics tabitem user control
         private VariableActiveBounds ucVarActiveBounds;
@@ -103,7 +103,7 @@ namespace XLRViewer {
             this.lvVariableTypes = (((DockPanel)Variables.Content).Children[0]) as ListView;
             this.lvEquationTypes = (((DockPanel)Equations.Content).Children[0]) as ListView;
             this.lvDiagnostics = (((DockPanel)Diagnostics.Content).Children[0]) as ListView;
-            this.lvInfeasbilities = (((DockPanel)Infeasibilities.Content).Children[0]) as ListView;
+            this.lvInfeasibilities = (((DockPanel)Infeasibilities.Content).Children[0]) as ListView;
 
             // Expand only the variable tab
             foreach (AtExpander exp in ExpanderList.Children) {
@@ -606,7 +606,7 @@ namespace XLRViewer {
                     return;
                 }
                 else if (lvDiagnostics.SelectedIndex == 1) {
-                    // Activate largesh change control
+                    // Activate largest change control
                     if (dataControl.myGrid.Children.Count == 0) {
                         ucVarLargestChange = new VariableLargestChange();
                         dataControl.myGrid.Children.Add(ucVarLargestChange);
@@ -702,7 +702,7 @@ namespace XLRViewer {
                     return;
                 }
             }
-            else if (listView == lvInfeasbilities) {
+            else if (listView == lvInfeasibilities) {
 
                 string[] names = { XLRViewer.Properties.Resources.IDS_INFEASIBLE_VARIABLES, XLRViewer.Properties.Resources.IDS_INFEASIBLE_EQUATIONS };
                 InfeasibilityDiagnosticsControl dataControl = tabItem.Content as InfeasibilityDiagnosticsControl;
@@ -711,7 +711,7 @@ namespace XLRViewer {
 
                 // Same swapping as the diagnostics tab, except that no ListView is set on the
                 // host.
-                if (lvInfeasbilities.SelectedIndex == 0) {
+                if (lvInfeasibilities.SelectedIndex == 0) {
                     // Activate infeasible variables control
                     if (dataControl.myGrid.Children.Count == 0) {
                         ucInfeasibleVariables = new InfeasibleVariables();
@@ -734,7 +734,7 @@ namespace XLRViewer {
                     ucInfeasibleVariables.XLRVariables = App.XLRServiceObject.XLRInfeasibleVariables;
                     return;
                 }
-                else if (lvInfeasbilities.SelectedIndex == 1) {
+                else if (lvInfeasibilities.SelectedIndex == 1) {
                     // Activate infeasible equations control
                     if (dataControl.myGrid.Children.Count == 0) {
                         ucInfeasibleEquations = new InfeasibleEquations();

@@ -29,7 +29,7 @@ namespace XLRViewer
         //Returns true if Matrix Analyzer started up OK
         public bool ShowDialog()
         {
-            if (!isRunning())
+            if (!IsRunning())
             {
                 try
                 {
@@ -59,7 +59,7 @@ namespace XLRViewer
             return true;
         }
 
-        public void ShowDialog(string strSearch, bool rowDispay)
+        public void ShowDialog(string strSearch, bool rowDisplay)
         {
 
             if (!ShowDialog())
@@ -69,7 +69,7 @@ namespace XLRViewer
             // This lets the Matrix Analyzer process bring its window to the foreground. It has to
             // run before the search updates the display.
             CoAllowSetForegroundWindow(manalDoc, IntPtr.Zero);
-            manalDoc.RowDisplay = rowDispay;
+            manalDoc.RowDisplay = rowDisplay;
             manalDoc.InitialSearchItem = strSearch;
 
             manalDoc.UpdateSearchAndDisplay(strSearch, manalDoc.RowDisplay);
@@ -82,7 +82,7 @@ namespace XLRViewer
         /// as not running, including the null document before the first call, and a new document is
         /// then created.
         /// </summary>
-        private bool isRunning()
+        private bool IsRunning()
         {
             try
             {

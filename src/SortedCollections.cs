@@ -5,7 +5,7 @@ using XLRDataLib;
 
 namespace XLRViewer
 {
-    #region XLRVariablesSorter
+    #region XLRVariableSorter
 
     /// <summary>
     /// Orders XLRVariable rows by the property named in SortColumn. Text columns use

@@ -28,7 +28,7 @@ namespace XLRViewer
         /// "Contains" applies to names only. Index 0 is the default sign after a field change, so
         /// that default is "Contains" for names and "&gt;" for numbers.
         /// </summary>
-        private static readonly string[] signs2 = { "Contains", ">", "<", "=" };
+        private static readonly string[] nameSigns = { "Contains", ">", "<", "=" };
         private bool bFilterByName;
         #endregion
         #region Properties
@@ -46,7 +46,7 @@ namespace XLRViewer
             get
             {
                 if (bFilterByName)
-                    return signs2;
+                    return nameSigns;
                 else
                     return signs;
             }

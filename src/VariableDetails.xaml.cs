@@ -30,7 +30,7 @@ namespace XLRViewer
         /// "Contains" is offered only while the Name field (index 0) is selected. Every other field
         /// gets the three comparison signs.
         /// </summary>
-        public string[] Signs { get { return bFilterByName ? signs2 : signs; } }
+        public string[] Signs { get { return bFilterByName ? nameSigns : signs; } }
 
         public VariableDetails() : base() 
         {
@@ -294,7 +294,7 @@ namespace XLRViewer
         /// </summary>
         private static readonly string[] fields = { "Name", "Lower Bound", "Value", "Upper Bound", "Shadow Price", "Step Bound", "Status", "Type" };
         private static readonly string[] signs = { ">", "<", "=" };
-        private static readonly string[] signs2 = { "Contains", ">", "<", "=" };
+        private static readonly string[] nameSigns = { "Contains", ">", "<", "=" };
 
         private void cboField_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {

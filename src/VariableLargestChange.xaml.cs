@@ -29,7 +29,7 @@ namespace XLRViewer
         /// <summary>
         /// "Contains" is offered only while the Name field (index 0) is selected.
         /// </summary>
-        public string[] Signs { get { return bFilterByName ? signs2 : signs; } }
+        public string[] Signs { get { return bFilterByName ? nameSigns : signs; } }
 
         public VariableLargestChange() : base() 
         {
@@ -246,7 +246,7 @@ namespace XLRViewer
         /// </summary>
         private static readonly string[] fields = { "Name", "Relative Delta", "New Value", "Old Value" };
         private static readonly string[] signs = { ">", "<", "=" };
-        private static readonly string[] signs2 = { "Contains", ">", "<", "=" };
+        private static readonly string[] nameSigns = { "Contains", ">", "<", "=" };
 
         private void cboField_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
