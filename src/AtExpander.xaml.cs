@@ -94,7 +94,6 @@ namespace XLRViewer
                     RaiseExpandedEvent();
                 else
                     RaiseCollapsedEvent();
-                return;
             }
             get { return ((bool)GetValue(IsExpandedProperty)); }
         }

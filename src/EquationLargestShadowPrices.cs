@@ -184,7 +184,6 @@ namespace XLRViewer
                 // here for equations and false for variables in InfeasibleEquations.
                 App.MatAnalyzer.ShowDialog(equationName, true);
             }
-            return;
         }
 
         private void OnClickHyperLinkTrend(object sender, System.Windows.Navigation.RequestNavigateEventArgs e)
@@ -207,18 +206,13 @@ namespace XLRViewer
                     }
                 }
             }
-            return;
         }
 
         private void btnGo_Click(object sender, RoutedEventArgs e)
         {
-            int intSel = cboField.SelectedIndex;
-
-            int intSignIdx = cboSign.SelectedIndex;
-
             // Nothing is applied without both a field and a sign, or while the right-hand text
             // fails validation.
-            if (intSel < 0 || intSignIdx < 0 || Validation.GetHasError(this.txtRhs))
+            if (cboField.SelectedIndex < 0 || cboSign.SelectedIndex < 0 || Validation.GetHasError(this.txtRhs))
             {
                 return;
             }

@@ -164,7 +164,6 @@ namespace XLRViewer
                     }
                 }
             }
-            return;
         }
 
         private void OnClickHyperLink(object sender, System.Windows.Navigation.RequestNavigateEventArgs e)
@@ -187,7 +186,6 @@ namespace XLRViewer
                 // The false flag marks a variable, as opposed to true for equations.
                 App.MatAnalyzer.ShowDialog(varName, false);
             }
-            return;
         }
 
         private void OnClickHyperLinkEqn(object sender, System.Windows.Navigation.RequestNavigateEventArgs e)
@@ -209,7 +207,6 @@ namespace XLRViewer
 
                 App.MatAnalyzer.ShowDialog(equationName, true);
             }
-            return;
         }
 
         private void OnClickHyperLinkTrendEqn(object sender, System.Windows.Navigation.RequestNavigateEventArgs e)
@@ -230,7 +227,6 @@ namespace XLRViewer
                     }
                 }
             }
-            return;
         }
 
         private void CopyListViewContents(object sender, ExecutedRoutedEventArgs e)

@@ -432,7 +432,7 @@ namespace XLRViewer {
                 // are declared in row order. The open row sizes to its content, and every other
                 // row is 30 units high.
                 if (rd == ExpanderList.RowDefinitions[nRow]) {
-                    rd.Height = new GridLength(1, GridUnitType.Auto);
+                    rd.Height = GridLength.Auto;
                 }
                 else {
                     rd.Height = new GridLength(30);
@@ -784,13 +784,7 @@ namespace XLRViewer {
                 obj = System.Windows.Media.VisualTreeHelper.GetParent(obj);
             }
 
-            AtExpander expander = obj as AtExpander;
-
-            if (obj is AtExpander == false) {
-                expander = null;
-            }
-
-            return expander;
+            return obj as AtExpander;
         }
 
         private void ListView_SelectionChanged(object sender, SelectionChangedEventArgs e) {

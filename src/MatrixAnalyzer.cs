@@ -23,7 +23,7 @@ namespace XLRViewer
             string xlpBaseName = "XlpFromXLR.xlp";
             // The xlp file always sits next to the xlr file, so "Runs\case1.xlr" gives
             // "Runs\XlpFromXLR.xlp".
-            xlpFilename = System.IO.Path.GetDirectoryName(xlrfname) + System.IO.Path.DirectorySeparatorChar.ToString() + xlpBaseName;
+            xlpFilename = System.IO.Path.GetDirectoryName(xlrfname) + System.IO.Path.DirectorySeparatorChar + xlpBaseName;
         }
 
         //Returns true if Matrix Analyzer started up OK

@@ -95,9 +95,8 @@ namespace XLRViewer
             ListView listview = (ListView)sender;
 
             var sb = new StringBuilder();
-            foreach (var sitem in listview.SelectedItems)
+            foreach (SolverOption option in listview.SelectedItems)
             {
-                var option = (SolverOption)sitem;
                 // One tab-separated line per selected row, "name<TAB>value", so the rows paste as
                 // two spreadsheet columns.
                 sb.AppendLine(string.Format("{0}\t{1}", option.Name, option.Value));
@@ -111,7 +110,7 @@ namespace XLRViewer
         private void CanCopyListViewContents(object sender, CanExecuteRoutedEventArgs e)
         {
             ListView listview = (ListView)sender;
-            e.CanExecute = listview.SelectedItems != null && listview.SelectedItems.Count > 0 ? true : false;
+            e.CanExecute = listview.SelectedItems != null && listview.SelectedItems.Count > 0;
         }
 
         #endregion

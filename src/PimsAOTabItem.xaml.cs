@@ -35,9 +35,6 @@ namespace XLRViewer
             UserControl s = tabItem.Content as UserControl;
             if (s != null)
             {
-                var lviews = new List<ListView>();
-                UIHelper.FindChildren(s, lviews);
-
                 // Only a child named myGrid is emptied; any other content is left as it is.
                 Grid g = s.FindName("myGrid") as Grid;
                 if (g != null)

@@ -38,7 +38,7 @@ namespace XLRViewer
 		{
 			GridViewColumnHeader headerClicked = e.OriginalSource as GridViewColumnHeader;
 			ListSortDirection direction;
-			ListView s = sender as ListView;
+			SortedListView s = sender as SortedListView;
 			if (s == null)
 				return;
 			// The padding header right of the last column has no column to sort.
@@ -66,18 +66,18 @@ namespace XLRViewer
 					// header text is kept.
 					header = ((Binding)SortedColumnProperties.GetColumnBindingMember(headerClicked.Column)).Path.Path;
 				}
-				catch(Exception ex) { string foo = ex.Message; }
+				catch (Exception) { }
 				if (header == string.Empty)
 					return;
 				ListCollectionView dataView = CollectionViewSource.GetDefaultView(s.ItemsSource) as ListCollectionView;
-				if (dataView != null && (s as SortedListView).GridViewColumnComparer != null)
+				if (dataView != null && s.GridViewColumnComparer != null)
 				{
-					((s as SortedListView).GridViewColumnComparer as IGridViewColumnHeaderSorter).SortColumn = header;
-					((s as SortedListView).GridViewColumnComparer as IGridViewColumnHeaderSorter).SortDirection = direction;
+					(s.GridViewColumnComparer as IGridViewColumnHeaderSorter).SortColumn = header;
+					(s.GridViewColumnComparer as IGridViewColumnHeaderSorter).SortDirection = direction;
 
 					// Setting CustomSort replaces any SortDescriptions on the view, and the
 					// refresh reorders the rows.
-					dataView.CustomSort = (s as SortedListView).GridViewColumnComparer;
+					dataView.CustomSort = s.GridViewColumnComparer;
 					s.Items.Refresh();
 				}
 
@@ -129,7 +129,7 @@ namespace XLRViewer
 				{
 					header = ((Binding)SortedColumnProperties.GetColumnBindingMember(_lastListViewHeaderClicked.Column)).Path.Path;
 				}
-				catch (Exception ex) { string foo = ex.Message; }
+				catch (Exception) { }
 				if (header == string.Empty)
 					return;
 				ListCollectionView dataView = CollectionViewSource.GetDefaultView(this.ItemsSource) as ListCollectionView;

@@ -220,6 +220,7 @@ namespace XLRViewer
 			// effect only on the next Go.
 			listView.Items.Filter = obj =>
 			{
+				XLRVariable variable = (XLRVariable)obj;
 				switch (field)
 				{
 					case "Name":
@@ -228,10 +229,10 @@ namespace XLRViewer
 							// "abc" and rhs "ABC", Contains matches and "=" does not.
 							return sign switch
 							{
-								"<" => ((XLRDataLib.XLRVariable)obj).VariableName.ToUpper().CompareTo(rhs.ToUpper()) < 0,
-								">" => ((XLRDataLib.XLRVariable)obj).VariableName.ToUpper().CompareTo(rhs.ToUpper()) > 0,
-								"Contains" => ((XLRDataLib.XLRVariable)obj).VariableName.ToUpper().Contains(rhs.ToUpper()),
-								_ => ((XLRDataLib.XLRVariable)obj).VariableName.Equals(rhs),
+								"<" => variable.VariableName.ToUpper().CompareTo(rhs.ToUpper()) < 0,
+								">" => variable.VariableName.ToUpper().CompareTo(rhs.ToUpper()) > 0,
+								"Contains" => variable.VariableName.ToUpper().Contains(rhs.ToUpper()),
+								_ => variable.VariableName.Equals(rhs),
 							};
 						}
 					case "Value":
@@ -240,27 +241,27 @@ namespace XLRViewer
 							// value stored as exactly that double.
 							return sign switch
 							{
-								"<" => ((XLRDataLib.XLRVariable)obj).IterationValue.CompareTo(rhsValue) < 0,
-								">" => ((XLRDataLib.XLRVariable)obj).IterationValue.CompareTo(rhsValue) > 0,
-								_ => ((XLRDataLib.XLRVariable)obj).IterationValue.Equals(rhsValue),
+								"<" => variable.IterationValue.CompareTo(rhsValue) < 0,
+								">" => variable.IterationValue.CompareTo(rhsValue) > 0,
+								_ => variable.IterationValue.Equals(rhsValue),
 							};
 						}
 					case "Active Bound":
 						{
 							return sign switch
 							{
-								"<" => ((XLRDataLib.XLRVariable)obj).IterationActiveBound.CompareTo(rhsValue) < 0,
-								">" => ((XLRDataLib.XLRVariable)obj).IterationActiveBound.CompareTo(rhsValue) > 0,
-								_ => ((XLRDataLib.XLRVariable)obj).IterationActiveBound.Equals(rhsValue),
+								"<" => variable.IterationActiveBound.CompareTo(rhsValue) < 0,
+								">" => variable.IterationActiveBound.CompareTo(rhsValue) > 0,
+								_ => variable.IterationActiveBound.Equals(rhsValue),
 							};
 						}
 					case "Shadow Price":
 						{
 							return sign switch
 							{
-								"<" => ((XLRDataLib.XLRVariable)obj).IterationShadowPrice.CompareTo(rhsValue) < 0,
-								">" => ((XLRDataLib.XLRVariable)obj).IterationShadowPrice.CompareTo(rhsValue) > 0,
-								_ => ((XLRDataLib.XLRVariable)obj).IterationShadowPrice.Equals(rhsValue),
+								"<" => variable.IterationShadowPrice.CompareTo(rhsValue) < 0,
+								">" => variable.IterationShadowPrice.CompareTo(rhsValue) > 0,
+								_ => variable.IterationShadowPrice.Equals(rhsValue),
 							};
 						}
 					default:

@@ -98,7 +98,7 @@ namespace XLRViewer
             // null. An empty array writes no titles but still uses up a row.
             for (int i = 0; i < columnNames.Length; i++)
             {
-                ws.SetCellValue(rowPos, colPos++, (object)columnNames[i]);
+                ws.SetCellValue(rowPos, colPos++, columnNames[i]);
             }
             // Data starts one row below the titles and back at column 0. For example, a header on
             // rows 0-2 puts the titles on row 3 and the data from row 4.
