@@ -55,7 +55,7 @@ namespace XLRViewer
             this.txtRhs.DataContext = this;
         }
         /// <summary>
-        /// Catch when the page has intialized to setup data bindings
+        /// Catch when the page has initialized to setup data bindings
         /// </summary>
         public override void OnInitialized(object sender, EventArgs e)
         {

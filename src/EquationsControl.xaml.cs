@@ -29,7 +29,7 @@ namespace XLRViewer
             // The loaded event is forwarded to the details control before any trends are cleared,
             // including on a layout swap where e is null.
             EquationDetailsCtrl.OnLoaded(sender, e);
-             if (e == null)//meaning we're switching between a layout swap due to user moving from two to one graph
+            if (e == null)//meaning we're switching between a layout swap due to user moving from two to one graph
             {
                 this.EquationTrendsCtrl.multiTrendCtrl1.Trends.Clear();
             }

@@ -79,7 +79,7 @@ namespace XLRViewer
 
         /// <summary>
         /// Apparently this forces the UI to update itself,
-        /// if you epand the treeview node.
+        /// if you expand the treeview node.
         /// </summary>
         public void RefreshListView()
         {

@@ -61,7 +61,7 @@ namespace XLRViewer
                         if(parent == null)
                             parent = this.GetParent(typeof(VariablesControl)) as VariablesControl;
                         if (parent == null) break;
-                            parent.CreateTrend(variable);
+                        parent.CreateTrend(variable);
                         return;
                     }
                 }
